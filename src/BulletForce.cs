@@ -2,6 +2,7 @@ using AldeRa.BottleShoot.Objects;
 using AldeRa.BottleShoot.UI;
 using System;
 using UnityEngine;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 public class BulletForce : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using AldeRa.BottleShoot.UI;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 public class GameManager : MonoBehaviour
 {
@@ -101,7 +102,7 @@ public class GameManager : MonoBehaviour
         InstantiatePlayer();
         m_RoundAssets = m_PropsRoot.RoundAssets;
         m_CurrentTime = LevelManager.Instance.GetCurrentRound().time;
-        m_UIManager.ToggleScreen(ScreenType.Objective, true);
+        m_UIManager.ToggleScreen(ScreenType.Objective, true, 0f);
         if (LevelManager.Instance.GetCurrentLevel().isBonusLevel)
             AdManager.Instance.ShowVideoAd();
 

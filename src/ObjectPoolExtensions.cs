@@ -1,3 +1,4 @@
+using Midetra.ObjectPool;
 using System.Collections.Generic;
 using UnityEngine;
 

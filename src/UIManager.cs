@@ -2,6 +2,7 @@ using AldeRa.BottleShoot.Screen;
 using System;
 using System.Collections;
 using UnityEngine;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 /// <summary>
 /// Concrete screen and popup switcher. Besides showing UI it raises the static game events that
@@ -31,6 +32,8 @@ public class UIManager : UIManagerBase
     private InsufficientCoins m_InsufficientCoins;
     [SerializeField]
     private ScorePopUp m_ScorePopUp;
+    [SerializeField]
+    private SettingsScreen m_Settings;
 
     // Action callback
     public static Action OnStartGame;
@@ -92,6 +95,9 @@ public class UIManager : UIManagerBase
                 break;
             case ScreenType.LevelFail:
                 m_LevelFail.gameObject.SetActive(toggle);
+                break;
+            case ScreenType.Settings:
+                m_Settings.gameObject.SetActive(toggle);
                 break;
             case ScreenType.None:
                 break;

@@ -1,6 +1,7 @@
 using AldeRa.BottleShoot.Screen;
 using System.Collections;
 using UnityEngine;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 /// <summary>
 /// Hears ScreenBase's static toggle requests only while enabled. Each request runs as its own

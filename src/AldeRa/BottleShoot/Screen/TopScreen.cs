@@ -26,7 +26,7 @@ namespace AldeRa.BottleShoot.Screen
 
         public void OnSettingsClick()
         {
-
+            OnToggleScreen(ScreenType.Settings, true, 0f);
         }
         #endregion
     }

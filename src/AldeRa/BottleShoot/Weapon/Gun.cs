@@ -2,6 +2,7 @@ using AldeRa.BottleShoot.Scriptable;
 using System;
 using System.Collections;
 using UnityEngine;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 namespace AldeRa.BottleShoot.Weapon
 {

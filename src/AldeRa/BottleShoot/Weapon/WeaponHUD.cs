@@ -1,5 +1,6 @@
 using AldeRa.BottleShoot.UI;
 using UnityEngine;
+using static AldeRa.BottleShoot.System.GameEnums;
 
 namespace AldeRa.BottleShoot.Weapon
 {
