@@ -259,6 +259,7 @@ namespace BottleShoot.Tests
             Do("slide 2", "click SettingsScreen.OnBackButtonClick");
             Assert.DoesNotContain("SettingsScreen", Screen);
             Start(null);
+            Assert.Contains("> sound music", Screen);
             Do("click ObjectiveScreen.OnPlayClick", "wait 0.5", "drag 5 0", "wait 0.5");
 
             Assert.DoesNotContain("> sound pick", Screen);

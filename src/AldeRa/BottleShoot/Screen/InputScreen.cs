@@ -29,6 +29,7 @@ namespace AldeRa.BottleShoot.Screen
             UIManager.OnStartGame += OnStartGame;
             Gun.UpdateBulletUI += UpdateAmmoText;
             Gun.UpdateZoomUI += UpdateZoomUI;
+            UpdateScoreText(GameManager.Instance.Score);
         }
 
         private void OnDisable()
@@ -55,7 +56,8 @@ namespace AldeRa.BottleShoot.Screen
         }
 
         /// <summary>
-        /// A round starts from the score GameManager.StartGame has just reset.
+        /// The screen opens before GameManager.StartGame resets the score, so it shows the score again once the
+        /// round has started.
         /// </summary>
         private void OnStartGame()
         {
