@@ -207,6 +207,7 @@ namespace BottleShoot.Tests
             Do("wait 8");
             Assert.Contains("> sound bottle", Screen);
             Assert.Contains("LevelClearPopUp", Screen);
+            Assert.Contains("ScoreText: 2", Screen);
             Assert.Equal(1f, Time.timeScale);
         }
 
