@@ -70,6 +70,7 @@ namespace BottleShoot.Tests
             Assert.Null(Angles("Bottle2"));
             Assert.NotNull(Find<ShatterMesh>());
             Assert.True(Find<BulletShell>() != null);
+            Assert.NotNull(Named("MuzzleFlash"));
 
             Aim("Bottle1");
             Do("key LeftControl down", "key LeftControl up");
