@@ -378,6 +378,7 @@ namespace BottleShoot.Example
                 "m_OneMoreChance", Screen<OneMoreChance>(canvas, "OneMoreChance"),
                 "m_InsufficientCoins", Screen<InsufficientCoins>(canvas, "InsufficientCoins"),
                 "m_ScorePopUp", Screen<ScorePopUp>(canvas, "ScorePopUp", "m_Score", "PointsText"));
+            Add<LerpCanvas>(ui.ScorePopUp.gameObject, "alphaSpeed", 2f, "fadeType", FadeType.FadeOut);
         }
 
         /// <summary>

@@ -51,10 +51,12 @@ namespace BottleShoot.Tests
             Assert.Equal((0f, 0f), View());
 
             Play(1);
-            Do("drag 10 5", "wait 0.5");
+            Do("drag 10 4");
+            Assert.Equal((5f, 2f), View());
+            Do("wait 0.5");
 
-            Assert.Equal((10f, 5f), View());
-            Assert.Contains("target Bottle3 (Props) yaw 0.0 pitch -5.0", Screen);
+            Assert.Equal((10f, 4f), View());
+            Assert.Contains("target Bottle3 (Props) yaw 0.0 pitch -4.0", Screen);
         }
 
         [Fact]
@@ -65,6 +67,7 @@ namespace BottleShoot.Tests
 
             Assert.Contains("> sound fire", Screen);
             Assert.Contains("> sound bottle", Screen);
+            Assert.True(Camera.main.transform.localEulerAngles.y > 0.3f);
             Assert.Contains("AmmoText: 5", Screen);
             Assert.Contains("ScoreText: 1", Screen);
             Assert.Null(Angles("Bottle2"));
@@ -130,6 +133,7 @@ namespace BottleShoot.Tests
 
             Assert.Contains("images: Scope", Screen);
             Assert.Equal(20f, Camera.main.fieldOfView, 0);
+            Assert.True(Find<CrossHair>().GetComponent<RectTransform>().sizeDelta.x < 45f);
             Assert.All(Find<PlayerHand>().GetComponentsInChildren<Renderer>(), renderer => Assert.False(renderer.enabled));
 
             Do("click GameManager.OnZoomDown", "wait 2");
@@ -207,6 +211,7 @@ namespace BottleShoot.Tests
             Assert.Contains("screens: \n", Screen.Replace("\r", ""));
             Do("wait 8");
             Assert.Contains("> sound bottle", Screen);
+            Assert.Null(Angles("Bottle2"));
             Assert.Contains("LevelClearPopUp", Screen);
             Assert.Contains("ScoreText: 2", Screen);
             Assert.Equal(1f, Time.timeScale);
@@ -218,6 +223,7 @@ namespace BottleShoot.Tests
             Play(2);
             Do("wait 0.5");
             Vector3 swing = Named("SwingingBottle").transform.position;
+            Vector3 crate = Named("DriftingCrate").transform.position;
             GameObject first = Named("Balloon");
             Shoot("Balloon");
             Assert.Contains("> sound balloon", Screen);
@@ -226,8 +232,9 @@ namespace BottleShoot.Tests
             Do("wait 3");
             Assert.Contains("target FlyingBottle", Screen);
             Assert.NotEqual(swing, Named("SwingingBottle").transform.position);
+            Assert.True(Named("DriftingCrate").transform.position.z > crate.z);
             GameObject seen = Named("Balloon");
-            Do("drag 60 30", "wait 0.5");
+            Do("drag 60 30", "wait 0.3");
             Assert.False(seen.activeInHierarchy);
 
             Do("wait 22");
@@ -236,17 +243,21 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J13_Pause_StopsTheClockAndAimingUntilResumed()
+        public void J13_Pause_StopsTheClockTheTargetsAndAimingUntilResumed()
         {
-            Play(1);
-            Do("click InputScreen.OnPauseClick", "wait 2", "drag 10 0", "wait 0.5");
+            Play(2);
+            Do("click InputScreen.OnPauseClick");
+            Vector3 swing = Named("SwingingBottle").transform.position;
+            Do("wait 2", "drag 10 0", "wait 0.5");
 
             Assert.Contains("PauseScreen", Screen);
-            Assert.Contains("TimeText: 00 : 29", Screen);
-            Assert.Contains("target Bottle1 (Props) yaw -10.0", Screen);
+            Assert.Contains("TimeText: 00 : 19", Screen);
+            Assert.Equal(swing, Named("SwingingBottle").transform.position);
+            Assert.Equal((0f, 0f), View());
 
             Do("click PauseScreen.OnResumeClick", "wait 2");
-            Assert.Contains("TimeText: 00 : 27", Screen);
+            Assert.Contains("TimeText: 00 : 17", Screen);
+            Assert.NotEqual(swing, Named("SwingingBottle").transform.position);
         }
 
         [Fact]
@@ -257,6 +268,11 @@ namespace BottleShoot.Tests
             Assert.Contains("SoundText: ON", Screen);
             Do("click SettingsScreen.OnSoundClick");
             Assert.Contains("SoundText: OFF", Screen);
+            Assert.Equal(0f, AudioListener.volume);
+            Do("click SettingsScreen.OnMusicClick");
+            Assert.Contains("MusicText: OFF", Screen);
+            Do("click SettingsScreen.OnMusicClick");
+            Assert.Contains("MusicText: ON", Screen);
 
             Do("slide 2", "click SettingsScreen.OnBackButtonClick");
             Assert.DoesNotContain("SettingsScreen", Screen);
@@ -277,9 +293,12 @@ namespace BottleShoot.Tests
             try
             {
                 Start(1);
-                Do("buy shootingexpert.300coins");
-                Assert.Equal(1, failed);
-                Assert.Contains("> purchase shootingexpert.300coins declined", Screen);
+                foreach (string product in new[] { "300coins", "1000coins", "2500coins", "pluspack", "premiumpack" })
+                {
+                    Do("buy shootingexpert." + product);
+                    Assert.Contains("> purchase shootingexpert." + product + " declined", Screen);
+                }
+                Assert.Equal(5, failed);
             }
             finally
             {
@@ -302,11 +321,14 @@ namespace BottleShoot.Tests
             Assert.Equal(1, prefab.CountSpawned());
             Assert.Equal(1, prefab.CountPooled());
             Assert.False(first.activeSelf);
-            Assert.Same(first, prefab.Spawn());
+            Assert.Same(first, prefab.Spawn(second.transform, Vector3.up));
+            Assert.Equal(Vector3.up, first.transform.position);
+            Assert.Same(second.transform, first.transform.parent);
 
             prefab.RecycleAll();
             Assert.Equal(2, prefab.CountPooled());
             Assert.Contains(second, prefab.GetPooled());
+            prefab.Spawn();
             prefab.DestroyAll();
             Do("wait 0.1");
             Assert.Equal(0, prefab.CountPooled());
@@ -317,15 +339,18 @@ namespace BottleShoot.Tests
         public void J17_ToggleGuns_ShowsOneGun()
         {
             Start(1);
-            Do("click ToggleGuns.EnableGun 1");
+            Do("click ToggleGuns.EnableGun 0", "click ToggleGuns.EnableGun 1");
             Assert.Contains("SniperLabel: SNIPER", Screen);
             Assert.DoesNotContain("PistolLabel", Screen);
         }
 
         [Fact]
-        public void J18_LerpCanvas_FadesThePanelIn()
+        public void J18_LerpCanvas_FadesPanelsInAndOut()
         {
-            Play(1);
+            Play(3);
+            Shoot("FlipTarget1");
+            Assert.Matches(@"ScorePopUp \(alpha 0\.[5-9]", Screen);
+
             Do("click InputScreen.OnPauseClick");
             Assert.Matches(@"PauseScreen \(alpha 0\.[0-4]", Screen);
             Do("wait 0.6");

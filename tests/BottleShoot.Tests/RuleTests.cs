@@ -37,8 +37,10 @@ namespace BottleShoot.Tests
             Do("click GameManager.OnFireUp");
 
             GunData().GunFireType = GunFireType.Automatic;
-            Do("click GameManager.OnFireDown", "wait 0.5", "click GameManager.OnFireUp");
+            Do("click GameManager.OnFireDown", "wait 0.5");
             Assert.Matches("AmmoText: [12]\r?\n", Screen);
+            Do("wait 1", "click GameManager.OnFireUp");
+            Assert.Contains("AmmoText: 0", Screen);
         }
 
         [Fact]
@@ -73,9 +75,10 @@ namespace BottleShoot.Tests
         public void Firing_ZoomBlocksFireForOneOverZoomSpeed()
         {
             Play(1);
-            Do("drag 0 25", "click GameManager.OnFireDown", "click GameManager.OnZoomDown", "wait 0.15");
+            GunData().GunFireType = GunFireType.Automatic;
+            Do("drag 0 25", "click GameManager.OnFireDown", "click GameManager.OnZoomDown", "wait 0.2");
             Assert.Contains("AmmoText: 5", Screen);
-            Do("wait 0.2");
+            Do("wait 0.1");
             Assert.Contains("AmmoText: 4", Screen);
         }
 
@@ -144,11 +147,11 @@ namespace BottleShoot.Tests
         public void Ads_InterstitialsAreCappedAndOnlyNormalMembersSeeAds()
         {
             Start(1);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 6; i++)
             {
                 AdManager.Instance.ShowInterstitialAd();
             }
-            Assert.Equal(3, Do("wait 0").Split("> ad interstitial").Length - 1);
+            Assert.Equal(4, Do("wait 0").Split("> ad interstitial").Length - 1);
 
             Start(4, () => UnityPurchasing.MarkOwnedForTest("shootingexpert.pluspack"));
             Assert.DoesNotContain("> ad", Screen);
@@ -197,6 +200,7 @@ namespace BottleShoot.Tests
             Assert.Equal(new List<GameObject> { spawned }, prefab.GetSpawned(list));
             spawned.Recycle();
             spawned.Recycle();
+            Do("wait 0.1");
             Assert.Equal(1, prefab.CountPooled());
             Assert.True(spawned != null);
             prefab.DestroyPooled();
