@@ -1,4 +1,5 @@
 using AldeRa.BottleShoot.Screen;
+using AldeRa.BottleShoot.UI;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,7 +127,7 @@ namespace BottleShoot.Example
         }
 
         /// <summary>
-        /// The active screens, the visible images, texts and sliders, the targets in view with their yaw and pitch
+        /// The active screens, the visible images, the crosshair's size, the visible texts and sliders, the targets in view with their yaw and pitch
         /// from the camera in degrees (right and up positive), and the engine log since the last print.
         /// </summary>
         public static string Print()
@@ -134,6 +135,10 @@ namespace BottleShoot.Example
             var screen = new StringBuilder();
             screen.AppendLine("screens: " + string.Join(", ", Visible<ScreenBase>().Select(Describe)));
             screen.AppendLine("images: " + string.Join(", ", Visible<Image>().Select(image => image.name)));
+            foreach (CrossHair crossHair in Visible<CrossHair>())
+            {
+                screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} size: {1:0}", crossHair.name, crossHair.GetComponent<RectTransform>().sizeDelta.x));
+            }
             foreach (Text text in Visible<Text>())
             {
                 screen.AppendLine(text.name + ": " + text.text);
