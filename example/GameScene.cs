@@ -20,7 +20,7 @@ namespace BottleShoot.Example
     /// </summary>
     public static class GameScene
     {
-        public const int LevelCount = 5;
+        public static int LevelCount => Levels().Length;
 
         private static readonly Vector3 Eye = new Vector3(0f, 1.5f, 0f);
         private static readonly Dictionary<string, AudioClip> Clips = new Dictionary<string, AudioClip>();
@@ -59,7 +59,7 @@ namespace BottleShoot.Example
             Screens(canvas.transform, ui, soundManager);
             Add<TopScreen>(Make("TopScreen", canvas.transform));
             var gunRack = Make("GunRack", canvas.transform);
-            Add<ToggleGuns>(gunRack, "m_Guns", new[] { Label(gunRack.transform, "Pistol", "PISTOL", false), Label(gunRack.transform, "Sniper", "SNIPER", false) });
+            Add<ToggleGuns>(gunRack, "m_Guns", new[] { RackGun(gunRack.transform, "Pistol"), RackGun(gunRack.transform, "Sniper") });
             var gameManager = Add<GameManager>(Make("GameManager"), "m_Canvas", canvas, "m_UIManager", ui, "m_Player", players);
             EngineHost.EndLoad();
 
@@ -399,11 +399,14 @@ namespace BottleShoot.Example
             return Add<Text>(Make(name, parent));
         }
 
-        private static GameObject Label(Transform parent, string name, string text, bool active)
+        /// <summary>
+        /// A hidden gun of the rack, labelled with its name.
+        /// </summary>
+        private static GameObject RackGun(Transform rack, string name)
         {
-            var label = Make(name, parent, Vector3.zero, null, active);
-            Text(label.transform, name + "Label").text = text;
-            return label;
+            var gun = Make(name, rack, Vector3.zero, null, false);
+            Text(gun.transform, name + "Label").text = name.ToUpperInvariant();
+            return gun;
         }
         #endregion
 
