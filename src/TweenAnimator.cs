@@ -2,30 +2,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The flip clips of a target, as their animation events report them
-/// </summary>
-public enum TargetAnimationType
-{
-    None,
-    FlipXClose,
-    FlipXOpen,
-    FlipYClose,
-    FlipYOpen
-}
-
-/// <summary>
-/// How a flip target moves, which decides what its toggler does when a flip ends
-/// </summary>
-public enum TargetType
-{
-    None,
-    Flip,
-    FlipAndMove,
-    FlipAndRotate,
-    FlipPingPong
-}
-
-/// <summary>
 /// Flip target: plays its flip on its Animator when hit, and reports hits and the ends of its flip
 /// clips through static events.
 /// </summary>
