@@ -93,7 +93,9 @@ namespace BottleShoot.Example
         }
 
         /// <summary>
-        /// A button press: the public method of the active component of that type, then one frame.
+        /// A button press: the public method of the active component of that type, called in the next frame
+        /// after its Start messages and before its Update, as Unity's event system does; a second frame lets what
+        /// the press started with a yield show.
         /// </summary>
         private static string Click(string target, string argument)
         {
@@ -108,20 +110,20 @@ namespace BottleShoot.Example
             {
                 return "no button " + target;
             }
-            object[] arguments = null;
+            object value = null;
             if (argument != null)
             {
                 Type type = method.GetParameters()[0].ParameterType;
                 try
                 {
-                    arguments = new[] { type.IsEnum ? Enum.Parse(type, argument) : Convert.ChangeType(argument, type, CultureInfo.InvariantCulture) };
+                    value = type.IsEnum ? Enum.Parse(type, argument) : Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
                 }
-                catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
+                catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
                 {
                     return "bad argument for " + target + ": " + argument;
                 }
             }
-            method.Invoke(component, arguments);
+            EngineHost.Frame(component, method, value);
             EngineHost.Frame();
             return null;
         }

@@ -58,13 +58,21 @@ namespace UnityEngine
 
         /// <summary>Host call: runs one frame of 1/30 s real time: physics, Start, Update, invokes, coroutines,
         /// animator clips, LateUpdate, end-of-frame destruction, renderer visibility; then clears input.</summary>
-        public static void Frame()
+        public static void Frame() => Frame(null, null, null);
+
+        /// <summary>Host call: a frame in which, after Start and before Update, the handler is called on target with
+        /// argument, as the event system delivers a button press; an exception goes to the log.</summary>
+        public static void Frame(Component target, MethodInfo handler, object argument)
         {
             FlushDestroy();
             Time.Advance(1f / 30f);
             Physics.Step();
             List<MonoBehaviour> behaviours = Components<MonoBehaviour>();
             SendAll(behaviours, "Start", true);
+            if (target != null)
+            {
+                Call(target, handler, argument);
+            }
             SendAll(behaviours, "Update", false);
             RunInvokes();
             RunCoroutines();

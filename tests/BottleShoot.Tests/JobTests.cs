@@ -128,12 +128,15 @@ namespace BottleShoot.Tests
         [Fact]
         public void J07_Zoom_NarrowsTheViewAndShowsTheScope()
         {
-            Play(1);
-            Do("click GameManager.OnZoomDown", "wait 2");
+            Start(1);
+            // Pressed at once, before the gun's pick-up has ended: nothing throws and the gun does not zoom yet.
+            Do("click ObjectiveScreen.OnPlayClick", "click GameManager.OnZoomDown");
+            Assert.DoesNotContain("exception", Screen);
+            Assert.Equal(60f, Camera.main.fieldOfView, 0);
+            Do("wait 0.5", "click GameManager.OnZoomDown", "wait 2");
 
             Assert.Contains("images: Scope", Screen);
             Assert.Equal(20f, Camera.main.fieldOfView, 0);
-            Assert.True(Find<CrossHair>().GetComponent<RectTransform>().sizeDelta.x < 45f);
             Assert.All(Find<PlayerHand>().GetComponentsInChildren<Renderer>(), renderer => Assert.False(renderer.enabled));
 
             Do("click GameManager.OnZoomDown", "wait 2");

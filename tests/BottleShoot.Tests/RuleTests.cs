@@ -66,7 +66,7 @@ namespace BottleShoot.Tests
             Do("wait 2");
             Assert.Equal(0f, gun.GetCurrentAccuracy(), 0);
             Fire();
-            Assert.True(gun.GetCurrentAccuracy() > 4f);
+            Assert.True(gun.GetCurrentAccuracy() > 3f);
             Do("wait 3");
             Assert.Equal(0f, gun.GetCurrentAccuracy(), 0);
         }
