@@ -57,7 +57,7 @@ namespace UnityEngine
         }
 
         /// <summary>Host call: runs one frame of 1/30 s real time: physics, Start, Update, invokes, coroutines,
-        /// animator clips, LateUpdate, end-of-frame destruction, renderer visibility; then clears input.</summary>
+        /// animator clips, LateUpdate, end-of-frame coroutines and destruction, renderer visibility; then clears input.</summary>
         public static void Frame() => Frame(null, null, null);
 
         /// <summary>Host call: a frame in which, after Start and before Update, the handler is called on target with
@@ -75,12 +75,13 @@ namespace UnityEngine
             }
             SendAll(behaviours, "Update", false);
             RunInvokes();
-            RunCoroutines();
+            RunCoroutines(false);
             foreach (Animator a in Components<Animator>().Where(a => a.live))
             {
                 a.Advance(Time.deltaTime);
             }
             SendAll(behaviours, "LateUpdate", false);
+            RunCoroutines(true);
             FlushDestroy();
             Renderer.UpdateVisibility();
             Input.EndFrame();
@@ -400,12 +401,12 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled);
         }
 
-        private static void RunCoroutines()
+        private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 co.done |= co.owner.destroyed || !co.owner.gameObject.activeInHierarchy;
-                if (!co.done && Time.frameCount >= co.wakeFrame && (co.waitFor == null || co.waitFor.done)
+                if (!co.done && co.endOfFrame == endOfFrame && Time.frameCount >= co.wakeFrame && (co.waitFor == null || co.waitFor.done)
                     && Time.now + 1e-5 >= co.wakeTime)
                 {
                     Step(co);
@@ -415,7 +416,8 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a coroutine to its next yield: null waits a frame, WaitForSeconds scaled seconds (at least a
-        /// frame), a Coroutine its end; a yielded IEnumerator runs nested at once.</summary>
+        /// frame), WaitForEndOfFrame the end of this frame, a Coroutine its end; a yielded IEnumerator runs nested at
+        /// once.</summary>
         internal static void Step(Coroutine co)
         {
             while (co.stack.Count > 0)
@@ -440,7 +442,8 @@ namespace UnityEngine
                     co.stack.Push(inner);
                     continue;
                 }
-                co.wakeFrame = Time.frameCount + 1;
+                co.endOfFrame = top.Current is WaitForEndOfFrame;
+                co.wakeFrame = co.endOfFrame ? Time.frameCount : Time.frameCount + 1;
                 co.wakeTime = top.Current is WaitForSeconds w ? Time.now + w.seconds : 0.0;
                 co.waitFor = top.Current as Coroutine;
                 return;
@@ -471,12 +474,18 @@ namespace UnityEngine
         internal int wakeFrame;
         internal double wakeTime;
         internal Coroutine waitFor;
+        internal bool endOfFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             stack.Push(routine);
         }
+    }
+
+    /// <summary>Resumes the coroutine at the end of this frame, after LateUpdate.</summary>
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
     }
 
     public sealed class WaitForSeconds : YieldInstruction

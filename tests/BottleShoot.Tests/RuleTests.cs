@@ -117,16 +117,24 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void PointTargets_TooFewPointsFailTheLevel()
+        public void PointTargets_TooFewPointsFailTheLevelAndTheLastBulletOffersNoChance()
         {
             Play(3);
             Shoot("FlipTarget1");
             FinishFlipRound();
+            Do("drag 0 25");
+            for (int i = 0; i < 4; i++)
+            {
+                Do("wait 1");
+                Fire();
+            }
             Shoot("PointTarget5");
             Shoot("PointTarget10");
             Do("wait 1");
+            Assert.Contains("AmmoText: 0", Screen);
             Assert.Contains("LevelFailPopUp", Screen);
             Assert.Contains("FailScoreText: 55", Screen);
+            Assert.DoesNotContain("OneMoreChance", Screen);
         }
 
         [Fact]
