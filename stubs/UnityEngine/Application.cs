@@ -16,7 +16,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+        OSXPlayer = 1, IPhonePlayer = 8, LinuxPlayer = 13
     }
 
     public static class Application
@@ -199,14 +199,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        /// <summary>Number of objects at the root of the scene.</summary>
-        public int rootCount => EngineHost.scene.Count(go => go.transform.parent == null);
-    }
-
+    /// <summary>Nothing of it is called; it is here so that the namespace a script imports exists.</summary>
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene();
     }
 }

@@ -88,8 +88,7 @@ namespace UnityEngine
             CrossPlatformInputManager.axes.Clear();
         }
 
-        /// <summary>Host call: presses (down) or releases a key; the next frame sees GetKeyDown or GetKeyUp, and
-        /// GetKey stays true until the release.</summary>
+        /// <summary>Host call: presses (down) or releases a key; the next frame sees GetKeyDown or GetKeyUp.</summary>
         public static void SetKey(KeyCode key, bool down) => Input.Set(key, down);
 
         /// <summary>Host call: adds an animation event to one of the animator's placeholder clips. state null is the
@@ -534,7 +533,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32, LeftShift = 304, LeftControl = 306, Mouse0 = 323
+        LeftControl = 306
     }
 
     public static class Input
@@ -543,7 +542,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
         public static bool GetKeyUp(KeyCode key) => released.Contains(key);
 

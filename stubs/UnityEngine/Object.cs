@@ -142,9 +142,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        /// <summary>Depth first from this object; only objects active in the tree are searched.</summary>
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
@@ -202,15 +199,6 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        /// <summary>Calls the named method on every MonoBehaviour of this object, if it is active.</summary>
-        public void SendMessage(string methodName, object value = null)
-        {
-            if (activeInHierarchy && !EngineHost.Broadcast(this, methodName, value))
-            {
-                EngineHost.Log("error: SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
         /// <summary>The first active scene object with the tag, in creation order; null if none.</summary>
         public static GameObject FindGameObjectWithTag(string tag) =>
             EngineHost.scene.FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
@@ -228,11 +216,7 @@ namespace UnityEngine
         public string tag => m_GameObject.tag;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
 
         /// <summary>Engine-side reaction when the component becomes enabled and active (before OnEnable).</summary>
         internal virtual void OnEngineEnable()
@@ -298,7 +282,6 @@ namespace UnityEngine
 
         public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => EngineHost.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.method == methodName && !i.cancelled);
     }
 
     public class ScriptableObject : Object

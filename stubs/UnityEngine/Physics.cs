@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5
+        Force = 0, Impulse = 1
     }
 
     public class Collider : Component
@@ -73,10 +73,6 @@ namespace UnityEngine
         [field: SerializeField]
         public bool isKinematic { get; set; }
 
-        /// <summary>Stored only: this stand-in applies no gravity.</summary>
-        [field: SerializeField]
-        public bool useGravity { get; set; } = true;
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode, mass);
 
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
@@ -103,8 +99,6 @@ namespace UnityEngine
             {
                 case ForceMode.Force:
                     return v * (Time.fixedDeltaTime / mass);
-                case ForceMode.Acceleration:
-                    return v * Time.fixedDeltaTime;
                 case ForceMode.Impulse:
                     return v / mass;
                 default:
@@ -124,7 +118,7 @@ namespace UnityEngine
                 foreach (Collider c in colliders)
                 {
                     if (!c.transform.IsUnder(transform) && !transform.IsUnder(c.transform)
-                        && Physics.Enter(c, from, delta, out float t, out _) && t <= 1f && t < nearest)
+                        && Physics.Enter(c, from, delta, out float t) && t <= 1f && t < nearest)
                     {
                         nearest = t;
                         hit = c;
@@ -155,21 +149,15 @@ namespace UnityEngine
 
         internal Collision(Collider other, Rigidbody otherBody)
         {
-            collider = other;
-            rigidbody = otherBody;
             m_Transform = otherBody != null ? otherBody.transform : other.transform;
         }
 
-        public Collider collider { get; }
-        public Rigidbody rigidbody { get; }
         public Transform transform => m_Transform;
-        public GameObject gameObject => m_Transform.gameObject;
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider?.attachedRigidbody;
@@ -188,11 +176,11 @@ namespace UnityEngine
             bool any = false;
             foreach (Collider c in ActiveColliders())
             {
-                if (Enter(c, ray.origin, ray.direction, out float t, out Vector3 normal) && t <= maxDistance
+                if (Enter(c, ray.origin, ray.direction, out float t) && t <= maxDistance
                     && (!any || t < hitInfo.distance))
                 {
                     any = true;
-                    hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = c };
                 }
             }
             return any;
@@ -213,10 +201,9 @@ namespace UnityEngine
         private static List<Collider> ActiveColliders() => EngineHost.Components<Collider>().Where(c => c.enabled).ToList();
 
         /// <summary>Slab test: t at which origin + t * dir enters the collider's box from outside (t >= 0).</summary>
-        internal static bool Enter(Collider c, Vector3 origin, Vector3 dir, out float t, out Vector3 normal)
+        internal static bool Enter(Collider c, Vector3 origin, Vector3 dir, out float t)
         {
             t = 0f;
-            normal = Vector3.zero;
             if (!c.GetBox(out Vector3 min, out Vector3 max))
             {
                 return false;
@@ -238,12 +225,7 @@ namespace UnityEngine
                 {
                     (t1, t2) = (t2, t1);
                 }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    float n = -System.Math.Sign(d);
-                    normal = new Vector3(axis == 0 ? n : 0f, axis == 1 ? n : 0f, axis == 2 ? n : 0f);
-                }
+                tMin = System.Math.Max(tMin, t1);
                 tMax = System.Math.Min(tMax, t2);
                 if (tMin > tMax)
                 {

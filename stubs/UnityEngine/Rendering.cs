@@ -107,12 +107,6 @@ namespace UnityEngine
 
         public bool GetBool(int id) => m_Parameters.TryGetValue(id, out bool v) && v;
 
-        public void SetTrigger(int id)
-        {
-            m_Parameters[id] = true;
-            Play(id);
-        }
-
         public void ResetTrigger(int id) => m_Parameters[id] = false;
 
         /// <summary>All parameters back to false and the default clip from its start.</summary>
@@ -226,8 +220,6 @@ namespace UnityEngine
                 Sound(clip);
             }
         }
-
-        public void Stop() => isPlaying = false;
 
         public void PlayOneShot(AudioClip clip)
         {

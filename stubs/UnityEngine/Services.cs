@@ -11,7 +11,7 @@ namespace UnityEngine.Advertisements
 {
     public enum ShowResult
     {
-        Failed, Skipped, Finished
+        Failed, Finished
     }
 
     public class ShowOptions
@@ -105,12 +105,12 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable, NonConsumable, Subscription
+        Consumable, NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete, Pending
+        Complete
     }
 
     public enum InitializationFailureReason
@@ -120,8 +120,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        PaymentDeclined
     }
 
     public interface IStoreListener

@@ -40,12 +40,6 @@ namespace UnityEngine
             set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value.x, value.y, value.z);
-        }
-
         internal Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
         public Vector3 forward => rotation * Vector3.forward;

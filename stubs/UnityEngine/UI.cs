@@ -67,8 +67,6 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        [field: SerializeField]
-        public Sprite sprite { get; set; }
     }
 
     public class Slider : Behaviour

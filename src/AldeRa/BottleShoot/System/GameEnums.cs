@@ -40,17 +40,12 @@ namespace AldeRa.BottleShoot.System
 
         public enum GunCategory
         {
-            None,
-            Pistol,
-            Smg,
-            Rifle
+            None
         }
 
         public enum GunType
         {
-            None,
-            PistolA,
-            PistolB
+            None
         }
 
         /// <summary>
@@ -58,9 +53,7 @@ namespace AldeRa.BottleShoot.System
         /// </summary>
         public enum CostType
         {
-            None,
-            Coin,
-            Diamond
+            None
         }
 
         public enum GunFireType
@@ -70,12 +63,11 @@ namespace AldeRa.BottleShoot.System
         }
 
         /// <summary>
-        /// UIScope hides the hands and shows a scope on screen while zoomed; Iron only narrows the view.
+        /// UIScope hides the hands and shows a scope on screen while zoomed.
         /// </summary>
         public enum ZoomType
         {
-            UIScope,
-            Iron
+            UIScope
         }
 
         public enum ScreenType
