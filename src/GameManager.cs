@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour
             //Check score
             if (!LevelManager.Instance.GetCurrentRound().infiniteScore)
             {
-                if (m_CurrentScore == LevelManager.Instance.GetCurrentRound().score)
+                if (m_CurrentScore >= LevelManager.Instance.GetCurrentRound().score)
                 {
                     canPlay = false;
                     if (LevelManager.Instance.NoOfRounds() == 1)

@@ -100,6 +100,16 @@ namespace BottleShoot.Tests
             Assert.Contains("> ad interstitial", Screen);
             Start(null);
             Assert.Contains("ObjectiveText: Hit as many as you can in 20 s with unlimited bullets", Screen);
+
+            // Double points pass a score of 5 on the third bottle.
+            Start(4);
+            LevelManager.Instance.GetCurrentRound().score = 5;
+            Do("click ObjectiveScreen.OnPlayClick", "wait 0.5");
+            Shoot("Bottle1");
+            Shoot("Bottle2");
+            Shoot("Bottle3");
+            Do("wait 0.5");
+            Assert.Contains("LevelClearPopUp", Screen);
         }
 
         [Fact]
