@@ -44,16 +44,17 @@ public class ToggleTweenAnimator : ToggleTweenBase
 
     protected override void OnPauseGame()
     {
-        if (m_TweenAnimators.Length != 0)
+        if (m_CurrentGameObj >= 0 && m_CurrentGameObj < m_TweenAnimators.Length)
         {
-            // Only the current animator is paused or resumed. Those not yet enabled are untouched.
+            // Only the current animator is paused or resumed. Those not yet enabled are untouched,
+            // and so are all of them before the start and after the last target has closed.
             m_TweenAnimators[m_CurrentGameObj].enabled = false;
         }
     }
 
     protected override void OnResumeGame()
     {
-        if (m_TweenAnimators.Length != 0)
+        if (m_CurrentGameObj >= 0 && m_CurrentGameObj < m_TweenAnimators.Length)
         {
             m_TweenAnimators[m_CurrentGameObj].enabled = true;
         }    

@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -125,6 +126,14 @@ namespace BottleShoot.Tests
         {
             Vector3 forward = Find<MouseLook>().transform.forward;
             return (MathF.Round(MathF.Atan2(forward.x, forward.z) * Mathf.Rad2Deg), MathF.Round(MathF.Asin(forward.y) * Mathf.Rad2Deg));
+        }
+
+        /// <summary>
+        /// Sets a serialized field as the scene loader would, for a case that the start's scene does not hold.
+        /// </summary>
+        protected static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         protected static T Find<T>() where T : UnityEngine.Object

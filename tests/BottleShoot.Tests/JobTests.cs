@@ -202,7 +202,15 @@ namespace BottleShoot.Tests
             Assert.True(Named("FlipTarget2").GetComponent<Animator>().enabled);
             Assert.False(Named("FlipTarget3").GetComponent<Animator>().enabled);
 
-            FinishFlipRound();
+            // With a plain Flip target last, the index passes the end; pausing then touches no animator.
+            Set(Named("FlipTarget3").GetComponent<TweenAnimator>(), "m_TargetType", TargetType.Flip);
+            Shoot("FlipTarget2");
+            Shoot("FlipTarget3");
+            Do("wait 0.5", "click InputScreen.OnPauseClick", "click PauseScreen.OnResumeClick", "wait 1.5");
+            Assert.Equal(3, animators.m_CurrentGameObj);
+            Assert.DoesNotContain("exception", Screen);
+            Shoot(ShownRandomTarget());
+            Do("wait 0.5");
             Assert.Contains("target PointTarget25", Screen);
 
             Shoot("PointTarget25");
