@@ -72,52 +72,50 @@ Tween : MonoBehaviour
                     case TweenDirection.XAxis:
                         if (m_RecycleOnReach)
                         {
-                            // Arrival is within 0.1 units, so a step of speed * deltaTime larger
-                            // than 0.2 can skip past the target and the object keeps moving
-                            // without being recycled. m_ToTransform must be set whenever recycling
-                            // is on.
-                            if(Vector3.Distance(transform.position, m_ToTransform.position) <= .1f){
+                            // Arrival is within 0.1 units of the target along the axis of travel,
+                            // so a step past it or a path beside it still counts. m_ToTransform
+                            // must be set whenever recycling is on.
+                            if(Vector3.Dot(m_ToTransform.position - transform.position, transform.right) <= .1f){
                                  gameObject.Recycle();
                             }else{
-                            // Translate defaults to self space, so transform.right is treated as a
-                            // local vector.
-                            transform.Translate(transform.right * m_TweenSpeed * Time.deltaTime);   
+                            // Translate defaults to self space, so the move is along local X.
+                            transform.Translate(Vector3.right * m_TweenSpeed * Time.deltaTime);   
                                 
                             }
                         }
                         else
                         {
-                        transform.Translate(transform.right * m_TweenSpeed * Time.deltaTime);
+                        transform.Translate(Vector3.right * m_TweenSpeed * Time.deltaTime);
                         }
                         break;
                     case TweenDirection.YAxis:
                         if (m_RecycleOnReach)
                         {
-                            if(Vector3.Distance(transform.position, m_ToTransform.position) <= .1f){
+                            if(Vector3.Dot(m_ToTransform.position - transform.position, transform.up) <= .1f){
                                  gameObject.Recycle();
                             }else{
-                            transform.Translate(transform.up * m_TweenSpeed * Time.deltaTime);   
+                            transform.Translate(Vector3.up * m_TweenSpeed * Time.deltaTime);   
                                 
                             }
                         }
                         else
                         {
-                        transform.Translate(transform.up * m_TweenSpeed * Time.deltaTime);   
+                        transform.Translate(Vector3.up * m_TweenSpeed * Time.deltaTime);   
                         }
                         break;
                     case TweenDirection.ZAxis:
                         if (m_RecycleOnReach)
                         {
-                            if(Vector3.Distance(transform.position, m_ToTransform.position) <= .1f){
+                            if(Vector3.Dot(m_ToTransform.position - transform.position, transform.forward) <= .1f){
                                  gameObject.Recycle();
                             }else{
-                            transform.Translate(transform.forward * m_TweenSpeed * Time.deltaTime);   
+                            transform.Translate(Vector3.forward * m_TweenSpeed * Time.deltaTime);   
                                 
                             }   
                         }
                         else
                         {
-                        transform.Translate(transform.forward * m_TweenSpeed * Time.deltaTime);
+                        transform.Translate(Vector3.forward * m_TweenSpeed * Time.deltaTime);
                         }   
                         break;
                     case TweenDirection.All:
@@ -156,16 +154,15 @@ Tween : MonoBehaviour
                     case TweenDirection.None:
                         break;
                     case TweenDirection.XAxis:
-                        // Rotate also defaults to self space, so the world axis given by
-                        // transform.right is read as a local axis; this matches local X only while
-                        // unrotated. Speed is in degrees per second.
-                        transform.Rotate(transform.right * m_TweenSpeed * Time.deltaTime);
+                        // Rotate also defaults to self space, so this turns about local X. Speed
+                        // is in degrees per second.
+                        transform.Rotate(Vector3.right * m_TweenSpeed * Time.deltaTime);
                         break;
                     case TweenDirection.YAxis:
-                        transform.Rotate(transform.up * m_TweenSpeed * Time.deltaTime);
+                        transform.Rotate(Vector3.up * m_TweenSpeed * Time.deltaTime);
                         break;
                     case TweenDirection.ZAxis:
-                        transform.Rotate(transform.forward * m_TweenSpeed * Time.deltaTime);
+                        transform.Rotate(Vector3.forward * m_TweenSpeed * Time.deltaTime);
                         break;
                     default:
                         break;
@@ -191,16 +188,15 @@ Tween : MonoBehaviour
                         m_Direction = 1;
                         break;
                     case TweenDirection.YAxis:
-                        // Local up passed to Translate in self space is applied as a local offset,
-                        // so the actual direction depends on the current rotation.
-                        transform.Translate(transform.up * Time.deltaTime * m_Direction * m_TweenSpeed);
+                        // As on X, the move is along local up and the flip checks world Y.
+                        transform.Translate(Vector3.up * Time.deltaTime * m_Direction * m_TweenSpeed);
                         if(transform.position.y >= m_ToTransform.position.y)
                         m_Direction = -1;
                         else if(transform.position.y <= m_FromTransform.position.y)
                         m_Direction = 1;
                         break;
                     case TweenDirection.ZAxis:
-                        transform.Translate(transform.forward * Time.deltaTime * m_Direction * m_TweenSpeed);
+                        transform.Translate(Vector3.forward * Time.deltaTime * m_Direction * m_TweenSpeed);
                         if(transform.position.z >= m_ToTransform.position.z)
                         m_Direction = -1;
                         else if(transform.position.z <= m_FromTransform.position.z)
@@ -220,24 +216,24 @@ Tween : MonoBehaviour
                     case TweenDirection.None:
                         break;
                     case TweenDirection.XAxis:
-                        // Euler angles read back in the 0..360 range, so a To of -30 reads as 330
-                        // and the distance from 0 becomes 330, not 30.
-                        distance = Mathf.Abs(m_ToTransform.localEulerAngles.x - m_FromTransform.localEulerAngles.x);
+                        // Euler angles read back in the 0..360 range, so a To of -30 reads as 330;
+                        // DeltaAngle gives the shorter arc, 30.
+                        distance = Mathf.Abs(Mathf.DeltaAngle(m_FromTransform.localEulerAngles.x, m_ToTransform.localEulerAngles.x));
                         break;
                     case TweenDirection.YAxis:
-                        distance = Mathf.Abs(m_ToTransform.localEulerAngles.y - m_FromTransform.localEulerAngles.y);
+                        distance = Mathf.Abs(Mathf.DeltaAngle(m_FromTransform.localEulerAngles.y, m_ToTransform.localEulerAngles.y));
                         break;
                     case TweenDirection.ZAxis:
-                        distance = Mathf.Abs(m_ToTransform.localEulerAngles.z - m_FromTransform.localEulerAngles.z);
+                        distance = Mathf.Abs(Mathf.DeltaAngle(m_FromTransform.localEulerAngles.z, m_ToTransform.localEulerAngles.z));
                         break;
                     default:
                         break;
                }
                 // The angle is recomputed from the From pose every frame, never accumulated:
-                // Mathf.PingPong(Time.time * speed, distance) runs 0..distance..0, and MoveTowards
-                // caps the step at that many degrees per component. With From 0 and To 90 on Y at
-                // speed 45, Time.time 3 gives PingPong(135, 90) = 45, so Y is 45.
-                transform.localEulerAngles = Vector3.MoveTowards(m_FromTransform.localEulerAngles, m_ToTransform.localEulerAngles, Mathf.PingPong(Time.time * m_TweenSpeed, distance));
+                // Mathf.PingPong(Time.time * speed, distance) runs 0..distance..0, and RotateTowards
+                // turns that many degrees from From toward To along the shorter arc. With From 0 and
+                // To 90 on Y at speed 45, Time.time 3 gives PingPong(135, 90) = 45, so Y is 45.
+                transform.localRotation = Quaternion.RotateTowards(m_FromTransform.localRotation, m_ToTransform.localRotation, Mathf.PingPong(Time.time * m_TweenSpeed, distance));
 
                 break;
         }

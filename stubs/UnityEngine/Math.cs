@@ -144,6 +144,23 @@ namespace UnityEngine
             return m > 0f ? new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m) : identity;
         }
 
+        /// <summary>Turns from toward to along the shorter arc by at most maxDegreesDelta degrees (spherical).</summary>
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+        {
+            float dot = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w;
+            double half = Math.Acos(Math.Min(Math.Abs(dot), 1f));
+            float angle = (float)(2.0 * half) * Mathf.Rad2Deg;
+            if (angle <= maxDegreesDelta)
+            {
+                return to;
+            }
+            double t = maxDegreesDelta / angle;
+            double a = Math.Sin((1.0 - t) * half) / Math.Sin(half);
+            double b = (dot < 0f ? -1.0 : 1.0) * Math.Sin(t * half) / Math.Sin(half);
+            return new Quaternion((float)(a * from.x + b * to.x), (float)(a * from.y + b * to.y),
+                (float)(a * from.z + b * to.z), (float)(a * from.w + b * to.w));
+        }
+
         /// <summary>Euler angles in degrees, each in [0, 360), such that Euler(eulerAngles) gives this rotation.</summary>
         public Vector3 eulerAngles
         {
@@ -234,6 +251,13 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => v < min ? min : (v > max ? max : v);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         private static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+
+        /// <summary>The shortest signed difference from current to target, in [-180, 180] degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            return delta > 180f ? delta - 360f : delta;
+        }
 
         /// <summary>Goes 0..length..0 as t grows; a negative length mirrors it (as Unity computes it).</summary>
         public static float PingPong(float t, float length)

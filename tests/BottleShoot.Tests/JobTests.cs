@@ -261,6 +261,27 @@ namespace BottleShoot.Tests
             Do("wait 22");
             Assert.Contains("LevelClearPopUp", Screen);
             Assert.Null(Named("Balloon"));
+
+            // A turned bottle slides along its own right and is recycled on passing a target beside its
+            // path; a rocking bottle swings the short way between 0 and -30 degrees.
+            Play(2);
+            GameObject sliding = Named("SlidingBottle");
+            sliding.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            Vector3 start = sliding.transform.position;
+            var end = new GameObject("SlideEnd").transform;
+            end.position = start + new Vector3(0f, 0.5f, -1f);
+            Set(sliding.GetComponent<Tween>(), "m_RecycleOnReach", true);
+            Set(sliding.GetComponent<Tween>(), "m_ToTransform", end);
+            Named("RockTo").transform.localEulerAngles = new Vector3(0f, -30f, 0f);
+            Tween rocking = Named("RockingBottle").GetComponent<Tween>();
+            rocking.TweenSpeed = 30f;
+            Do("wait 0.5");
+            Assert.Equal(start.x, sliding.transform.position.x, 2);
+            Assert.True(sliding.transform.position.z < start.z - 0.4f);
+            Do("wait 1");
+            Assert.True(sliding == null);
+            float rock = -Mathf.PingPong(Time.time * 30f, 30f);
+            Assert.InRange(Mathf.DeltaAngle(0f, rocking.transform.localEulerAngles.y), rock - 1f, rock + 1f);
         }
 
         [Fact]
