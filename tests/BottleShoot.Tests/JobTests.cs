@@ -152,6 +152,14 @@ namespace BottleShoot.Tests
             Do("click GameManager.OnZoomDown", "wait 2");
             Assert.Contains("images: CrossHairLine1, CrossHairLine2, CrossHairLine3, CrossHairLine4", Screen);
             Assert.Equal(60f, Camera.main.fieldOfView, 0);
+
+            // A gun switched off while zoomed comes back unzoomed.
+            Do("click GameManager.OnZoomDown", "wait 2");
+            GameObject gun = Find<Gun>().gameObject;
+            gun.SetActive(false);
+            gun.SetActive(true);
+            Do("wait 2");
+            Assert.Equal(60f, Camera.main.fieldOfView, 0);
         }
 
         [Fact]

@@ -94,6 +94,8 @@ namespace AldeRa.BottleShoot.Weapon
             isFiring = false;
             isZooming = false;
             m_IsGunFired = false;
+            m_CurrentCameraFOV = m_CameraOriginalFOV;
+            m_AccuracyVary = (100f - m_GunScriptable.Accuracy) / 1000f;
         }
 
         private void Awake()
@@ -124,6 +126,7 @@ namespace AldeRa.BottleShoot.Weapon
             // Spread radius shrinks as accuracy rises; for example, an accuracy of 80 gives 0.02
             // and 100 gives no spread.
             m_AccuracyVary = (100f - m_GunScriptable.Accuracy) / 1000f;
+            m_CurrentAccuracy = m_GunScriptable.Accuracy;
             if (m_GunScriptable.GunFireType == GunFireType.Automatic)
             {
                 // An automatic gun starts with a zero timer, so its first shot waits one full
