@@ -27,5 +27,5 @@ public class Tag
     /// <summary>
     /// This is compared against collision tags as written, so its spelling matters.
     /// </summary>
-    public const String UNTAGGED = "UnTagged";
+    public const String UNTAGGED = "Untagged";
 }

@@ -16,7 +16,7 @@ namespace AldeRa.BottleShoot.Player
         /// the switch with no effect.
         /// </summary>
         [HideInInspector]
-        public const string NONE_TAG = "UnTagged";
+        public const string NONE_TAG = "Untagged";
 
         [HideInInspector]
         public const string PROP_TAG = "Props";
