@@ -19,9 +19,10 @@ namespace AldeRa.BottleShoot.Weapon
 
         private void OnEnable()
         {
-            // Clears the velocity left over from a pooled reuse before applying a new ejection
-            // impulse.
+            // Clears the velocity and spin left over from a pooled reuse before applying a new
+            // ejection impulse.
             m_RigidBody.velocity = Vector3.zero;
+            m_RigidBody.angularVelocity = Vector3.zero;
             // Each axis gets an impulse between shellSpitForce and shellSpitForce +
             // shellForceRandom, in local space; with the defaults that is 1 to 1.5.
             m_RigidBody.AddRelativeForce(new Vector3(shellSpitForce + Random.Range(0.0f, shellForceRandom), shellSpitForce + Random.Range(0.0f, shellForceRandom), 0), ForceMode.Impulse);
