@@ -1,8 +1,7 @@
 using Midetra.ObjectPool;
 using UnityEngine;
 
-public class 
-Tween : MonoBehaviour
+public class Tween : MonoBehaviour
 {
     public enum TweenType {
         Position, Rotation, PingPong, None, PingPongRotation
@@ -26,16 +25,14 @@ Tween : MonoBehaviour
     /// <summary>
     /// Write-only; lets spawners change speed at run time, taking effect the next frame.
     /// </summary>
-    public float 
-    TweenSpeed {
+    public float TweenSpeed {
         set
         {
             m_TweenSpeed = value;
         }
     }
 
-    void
-    OnEnable()
+    void OnEnable()
     {
         if (m_FromTransform != null && m_StartFromBeginning)
         {
@@ -45,22 +42,19 @@ Tween : MonoBehaviour
         }
     }
 
-    private void
-    Awake()
+    private void Awake()
     {
         // Set in Awake, not OnEnable, so a recycled object resumes with whatever direction it had
         // when disabled.
         m_Direction = 1;
     }
 
-    private void
-    Update()
+    private void Update()
     {
         UpdateTween();
     }
 
-    private void
-    UpdateTween()
+    private void UpdateTween()
     {
         switch (m_TweenType)
         {
