@@ -64,11 +64,11 @@ namespace BottleShoot.Tests
             Do("drag 0 25", "wait 1");
             Gun gun = Find<Gun>();
             Do("wait 2");
-            Assert.Equal(0f, gun.GetCurrentAccuracy(), 0);
+            Assert.Equal(0f, gun.GetAccuracyLoss(), 0);
             Fire();
-            Assert.True(gun.GetCurrentAccuracy() > 3f);
+            Assert.True(gun.GetAccuracyLoss() > 3f);
             Do("wait 3");
-            Assert.Equal(0f, gun.GetCurrentAccuracy(), 0);
+            Assert.Equal(0f, gun.GetAccuracyLoss(), 0);
         }
 
         [Fact]

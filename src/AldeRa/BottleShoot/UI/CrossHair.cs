@@ -58,13 +58,13 @@ namespace AldeRa.BottleShoot.UI
             SetSize(rectTrans, new Vector2(rectTrans.rect.size.x, newSize));
         }
 
-        public void UpdateCrossHairSize(float accuracy)
+        public void UpdateCrossHairSize(float accuracyLoss)
         {
             if (gameObject.activeSelf)
             {
                 // Size is the base plus the accuracy loss, clamped to min and max; for example, a
                 // base of 60 and a loss of 10 give 70.
-                m_CrossHairSize = Mathf.Clamp(m_CurrentCrossHairSize + accuracy, minCrossHairSize, maxCrossHairSize);
+                m_CrossHairSize = Mathf.Clamp(m_CurrentCrossHairSize + accuracyLoss, minCrossHairSize, maxCrossHairSize);
                 Vector2 newSize = new Vector2(m_CrossHairSize, m_CrossHairSize);
                 m_RectTransform.sizeDelta = Vector2.Lerp(m_RectTransform.sizeDelta, newSize, Time.deltaTime * m_LerpSpeed);
             }

@@ -461,12 +461,12 @@ namespace AldeRa.BottleShoot.Weapon
             isActive = false;
         }
 
-        public float GetInitialiAccuracy()
+        public float GetInitialAccuracy()
         {
-            return m_GunScriptable.Accuracy ;
+            return m_GunScriptable.Accuracy;
         }
 
-        public float GetCurrentAccuracy()
+        public float GetAccuracyLoss()
         {
             // Returns how far accuracy has dropped below the base value, not the accuracy itself;
             // the crosshair uses this to widen.

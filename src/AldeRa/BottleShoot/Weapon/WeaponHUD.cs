@@ -22,7 +22,7 @@ namespace AldeRa.BottleShoot.Weapon
             m_CrossHair = GameManager.Instance.CrossHair;
             m_CrossHair.gameObject.SetActive(true);
             // Must run before Update, because UpdateCrossHairSize grows from the size set here.
-            m_CrossHair.SetInitialCrossHairSize(m_Gun.GetInitialiAccuracy());
+            m_CrossHair.SetInitialCrossHairSize(m_Gun.GetInitialAccuracy());
         }
 
         private void Update()
@@ -32,7 +32,7 @@ namespace AldeRa.BottleShoot.Weapon
             {
                 if(m_UpdateCrossHair)
                 {
-                    m_CrossHair.UpdateCrossHairSize(m_Gun.GetCurrentAccuracy());
+                    m_CrossHair.UpdateCrossHairSize(m_Gun.GetAccuracyLoss());
                 }
             }
         }
