@@ -51,8 +51,7 @@ public class AdManager : MonoBehaviour
 
     private void RequestVideoAd()
     {
-        string gameId = null;
-        gameId = "YOUR_UNITY_ADS_GAME_ID";
+        string gameId = "YOUR_UNITY_ADS_GAME_ID";
 
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {

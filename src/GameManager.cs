@@ -343,8 +343,7 @@ public class GameManager : MonoBehaviour
     private string GetTime(float time)
     {
         TimeSpan timeSpan = TimeSpan.FromSeconds((int)time);
-        string timeText = timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00");
-        return timeText;
+        return timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00");
     }
 
     public bool IsLastShot()

@@ -118,7 +118,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => m_ActiveSelf;
 

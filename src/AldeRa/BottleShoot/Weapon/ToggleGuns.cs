@@ -16,7 +16,7 @@ namespace AldeRa.BottleShoot.Weapon
             {
                 m_Guns[i].SetActive(false);
             }
-            m_Guns[gunIndex].gameObject.SetActive(true);
+            m_Guns[gunIndex].SetActive(true);
         }
     }
 }
