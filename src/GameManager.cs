@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        Transform playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+        Transform playerTransform = GameObject.FindGameObjectWithTag(Tag.PLAYER).transform;
 
         if (player.weaponType != WeaponType.Null)
         {
