@@ -109,7 +109,7 @@ public class InAppPurchase : MonoBehaviour, IStoreListener
 
         return PurchaseProcessingResult.Complete;
     }
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         if (OnPurchaseFail != null)
             OnPurchaseFail();
