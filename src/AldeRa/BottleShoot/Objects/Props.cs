@@ -78,7 +78,8 @@ namespace AldeRa.BottleShoot.Objects
                     break;
                 // A balloon is not deactivated itself. It returns its parent to the pool, so the
                 // balloon prop must sit directly under the pooled root.
-                case Propstype.Balloon:                    {
+                case Propstype.Balloon:
+                    {
                         //Enable Explosion
                         GetComponent<MeshExploder>().Explode();
 
