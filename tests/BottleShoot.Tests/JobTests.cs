@@ -11,12 +11,12 @@ using Xunit;
 namespace BottleShoot.Tests
 {
     /// <summary>
-    /// One test for each job J1-J18, played through the start.
+    /// One test for each job, played through the start.
     /// </summary>
     public class JobTests : GameTest
     {
         [Fact]
-        public void J01_StartLevel_BuildsTheGunAndShowsRoundOne()
+        public void StartLevel_BuildsTheGunAndShowsRoundOne()
         {
             Start(4);
 
@@ -28,7 +28,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J02_PlayRound_ShowsPropsLoadsBulletsAndRunsTheClock()
+        public void PlayRound_ShowsPropsLoadsBulletsAndRunsTheClock()
         {
             Start(1);
             Assert.DoesNotContain("target Bottle1", Screen);
@@ -44,7 +44,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J03_Aim_TurnsTheViewOnlyWhileTheGameRuns()
+        public void Aim_TurnsTheViewOnlyWhileTheGameRuns()
         {
             Start(1);
             Do("drag 10 0", "wait 0.5");
@@ -60,7 +60,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J04_Fire_BreaksAndScoresABottle()
+        public void Fire_BreaksAndScoresABottle()
         {
             Play(1);
             Shoot("Bottle2");
@@ -81,7 +81,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J05_RoundAndLevelClear_OpenTheNextRoundThenUnlockTheNextLevel()
+        public void RoundAndLevelClear_OpenTheNextRoundThenUnlockTheNextLevel()
         {
             Play(1);
             Shoot("Bottle1");
@@ -113,7 +113,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J06_OutOfAmmo_OneMoreChanceContinuesAfterTheRewardVideo()
+        public void OutOfAmmo_OneMoreChanceContinuesAfterTheRewardVideo()
         {
             Play(1);
             Do("drag 0 25", "wait 0.5");
@@ -136,7 +136,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J07_Zoom_NarrowsTheViewAndShowsTheScope()
+        public void Zoom_NarrowsTheViewAndShowsTheScope()
         {
             Start(1);
             // Pressed at once, before the gun's pick-up has ended: nothing throws and the gun does not zoom yet.
@@ -163,7 +163,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J08_Reload_RefillsTheBulletsThroughTheAnimation()
+        public void Reload_RefillsTheBulletsThroughTheAnimation()
         {
             Play(1);
             Do("drag 0 25", "wait 0.5");
@@ -179,7 +179,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J09_CrossHair_GrowsWithAccuracyLossAndHidesOnGameOver()
+        public void CrossHair_GrowsWithAccuracyLossAndHidesOnGameOver()
         {
             Play(1);
             var crossHair = Find<CrossHair>().GetComponent<RectTransform>();
@@ -197,7 +197,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J10_PointTargets_ScoreFlipInTurnAndDecideTheLevel()
+        public void PointTargets_ScoreFlipInTurnAndDecideTheLevel()
         {
             Play(3);
             var animators = Find<ToggleTweenAnimator>();
@@ -229,7 +229,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J11_SlowMotion_TheLastShotFliesSlowlyAndScores()
+        public void SlowMotion_TheLastShotFliesSlowlyAndScores()
         {
             Play(5);
             Shoot("Bottle1");
@@ -247,7 +247,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J12_MovingProps_MoveWithTheGameAndBalloonsGoBackToThePool()
+        public void MovingProps_MoveWithTheGameAndBalloonsGoBackToThePool()
         {
             Play(2);
             Do("wait 0.5");
@@ -293,7 +293,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J13_Pause_StopsTheClockTheTargetsAndAimingUntilResumed()
+        public void Pause_StopsTheClockTheTargetsAndAimingUntilResumed()
         {
             Play(2);
             Do("click InputScreen.OnPauseClick");
@@ -311,7 +311,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J14_Settings_ToggleAtOnceAndAreSavedOnBack()
+        public void Settings_ToggleAtOnceAndAreSavedOnBack()
         {
             Start(1);
             Do("click TopScreen.OnSettingsClick");
@@ -335,7 +335,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J15_Purchases_UnpaidFailsAndOwnedPremiumSetsTheMember()
+        public void Purchases_UnpaidFailsAndOwnedPremiumSetsTheMember()
         {
             int failed = 0;
             System.Action onFail = () => failed++;
@@ -359,7 +359,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J16_ObjectPool_SpawnsRecyclesAndDestroys()
+        public void ObjectPool_SpawnsRecyclesAndDestroys()
         {
             Start(1);
             var prefab = new GameObject("Pooled");
@@ -386,7 +386,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J17_ToggleGuns_ShowsOneGun()
+        public void ToggleGuns_ShowsOneGun()
         {
             Start(1);
             Do("click ToggleGuns.EnableGun 0", "click ToggleGuns.EnableGun 1");
@@ -395,7 +395,7 @@ namespace BottleShoot.Tests
         }
 
         [Fact]
-        public void J18_LerpCanvas_FadesPanelsInAndOut()
+        public void LerpCanvas_FadesPanelsInAndOut()
         {
             Play(3);
             Shoot("FlipTarget1");
