@@ -136,11 +136,11 @@ public class MouseLook : MonoBehaviour
         q.z /= q.w;
         q.w = 1.0f;
 
-        float angleX = 2.0f * Mathf.Rad2Deg * Mathf.Atan(q.y);
+        float angleY = 2.0f * Mathf.Rad2Deg * Mathf.Atan(q.y);
 
-        angleX = Mathf.Clamp(angleX, m_MinimumHorizontalRotation, m_MaximumHorizontalRotation);
+        angleY = Mathf.Clamp(angleY, m_MinimumHorizontalRotation, m_MaximumHorizontalRotation);
 
-        q.y = Mathf.Tan(0.5f * Mathf.Deg2Rad * angleX);
+        q.y = Mathf.Tan(0.5f * Mathf.Deg2Rad * angleY);
 
         return q;
     }
